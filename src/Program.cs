@@ -12,13 +12,19 @@ namespace PurgeAllQueues
         /// Lowercase so the deserializer maps the "name" field of each queue in the JSON response.
         /// </summary>
         public string name { get; set; }
+
+        /// <summary>
+        /// An exclusive queue can only be purged by the connection that owns it, so it is skipped.
+        /// </summary>
+        public bool exclusive { get; set; }
     }
     class Program
     {
         static void Main(string[] args)
         {
             var client = new RestClient("  http://localhost:15672/api/");
-            var request = new RestRequest("/queues", Method.GET);
+            // Only the queues of the default virtual host "/", the one the AMQP connection below uses.
+            var request = new RestRequest("/queues/%2F", Method.GET);
             request.AddHeader("Authorization", "Basic Z3Vlc3Q6Z3Vlc3Q=");
             // The queue list is fetched before the prompt, so queues created after this call are
             // not purged.
@@ -29,12 +35,18 @@ namespace PurgeAllQueues
             var ok =  Console.ReadLine();
             // Only an exact, case-sensitive "yes" or "y" purges; any other input exits untouched.
             if(ok == "yes" ||ok =="y") {
+                if (!response2.IsSuccessful)
+                {
+                    Console.WriteLine("Queue list not read: " + (response2.StatusDescription ?? response2.ErrorMessage));
+                    return;
+                }
                 using (var connection = factory.CreateConnection())
                 {
                     using (var model = connection.CreateModel())
                     {
                         foreach( var queue in response2.Data)
                         {
+                        if (queue.exclusive) continue;
                         model.QueuePurge(queue.name);
                         Console.WriteLine(queue.name);
                         }
