@@ -28,23 +28,23 @@ namespace PurgeAllQueues
             request.AddHeader("Authorization", "Basic Z3Vlc3Q6Z3Vlc3Q=");
             // The queue list is fetched before the prompt, so queues created after this call are
             // not purged.
-            IRestResponse<List<Queue>> response2 = client.Execute<List<Queue>>(request);
+            IRestResponse<List<Queue>> response = client.Execute<List<Queue>>(request);
             var factory = new ConnectionFactory();
            
             Console.WriteLine("Purge All Queues?");
             var ok =  Console.ReadLine();
             // Only an exact, case-sensitive "yes" or "y" purges; any other input exits untouched.
             if(ok == "yes" ||ok =="y") {
-                if (!response2.IsSuccessful)
+                if (!response.IsSuccessful)
                 {
-                    Console.WriteLine("Queue list not read: " + (response2.StatusDescription ?? response2.ErrorMessage));
+                    Console.WriteLine("Queue list not read: " + (response.StatusDescription ?? response.ErrorMessage));
                     return;
                 }
                 using (var connection = factory.CreateConnection())
                 {
                     using (var model = connection.CreateModel())
                     {
-                        foreach( var queue in response2.Data)
+                        foreach( var queue in response.Data)
                         {
                         if (queue.exclusive) continue;
                         model.QueuePurge(queue.name);
